@@ -869,7 +869,7 @@ namespace Dropresize {
 			//checks if the item is in a subfolder already in the watchers
 			foreach (string watchPath in watchers.Keys) {
 				if (selectedPath.StartsWith(watchPath) &&
-					(selectedPath.Split('\\').Length > watchPath.Split('\\').Length)) {
+					(selectedPath.Split(Path.DirectorySeparatorChar).Length > watchPath.Split(Path.DirectorySeparatorChar).Length)) {
 					return true;
 				}
 			}
@@ -883,7 +883,7 @@ namespace Dropresize {
 					return true;
 				}
 				if (selectedPath.StartsWith(watchPath) &&
-					(selectedPath.Split('\\').Length > watchPath.Split('\\').Length)) {
+					(selectedPath.Split(Path.DirectorySeparatorChar).Length > watchPath.Split(Path.DirectorySeparatorChar).Length)) {
 					return true;
 				}
 			}
@@ -901,7 +901,7 @@ namespace Dropresize {
 					return true;
 				}
 				if (selectedPath.StartsWith(backupPath) &&
-					(selectedPath.Split('\\').Length > backupPath.Split('\\').Length)) {
+					(selectedPath.Split(Path.DirectorySeparatorChar).Length > backupPath.Split(Path.DirectorySeparatorChar).Length)) {
 					return true;
 				}
 			}

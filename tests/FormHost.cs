@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -35,6 +37,46 @@ namespace Dropresize.Tests
             Dropresize.windowHidden = true;
             form.Close();
             form.Dispose();
+        }
+
+        public static ResizeSettings Folder(string watchPath, int width)
+        {
+            ResizeSettings o = new ResizeSettings();
+            o.WatchPath = watchPath;
+            o.Resize = true;
+            o.SizeWidth = width;
+            o.SizeHeight = 600;
+            o.Prefix = o.Suffix = o.BackupPath = o.ExePath = o.ExeParams = "";
+            o.JPEGQuality = 90;
+            return o;
+        }
+
+        // Writes dropresize.xml with the form's own saveDirsToFile.
+        public static void SaveFolders(string workDir, params ResizeSettings[] folders)
+        {
+            using (Dropresize form = new Dropresize())
+            {
+                Get<ListBox>(form, "lstFolders").Items.AddRange(folders);
+                Call(form, "saveDirsToFile", Path.Combine(workDir, "dropresize.xml"));
+            }
+        }
+
+        public static string Draw(string path, int width, int height, ImageFormat format, Color color)
+        {
+            using (Bitmap bitmap = new Bitmap(width, height))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(color);
+                bitmap.Save(path, format);
+            }
+            return path;
+        }
+
+        public static Size SizeOf(string path)
+        {
+            using (FileStream stream = File.OpenRead(path))
+            using (Image image = Image.FromStream(stream))
+                return image.Size;
         }
 
         public static T Get<T>(Form form, string name)

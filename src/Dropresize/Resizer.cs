@@ -40,10 +40,10 @@ namespace Dropresize
 			{
 				resizeSettings = resizeInfo;
 				currImagePath = imagePath;
-				newImagePath = Path.GetDirectoryName(imagePath) + "\\" + resizeInfo.Prefix + Path.GetFileNameWithoutExtension(imagePath) + resizeInfo.Suffix + Path.GetExtension(imagePath);
+				newImagePath = Path.GetDirectoryName(imagePath) + Path.DirectorySeparatorChar + resizeInfo.Prefix + Path.GetFileNameWithoutExtension(imagePath) + resizeInfo.Suffix + Path.GetExtension(imagePath);
 				
 				if(resizeInfo.UsingBackup)
-					File.Copy(imagePath, resizeInfo.BackupPath + "\\" + Path.GetFileName(imagePath), true);
+					File.Copy(imagePath, resizeInfo.BackupPath + Path.DirectorySeparatorChar + Path.GetFileName(imagePath), true);
 
 				Image oldImage = Image.FromFile(imagePath);
 				ImageType oldImageType = ImageType.NONE;
