@@ -218,6 +218,7 @@ namespace Dropresize {
 				int listIndex = lstFolders.SelectedIndex;
 				//remove watcher
 				isMovingItem = true;
+				watchers[lstFolders.SelectedItem.ToString()].Dispose();
 				watchers.Remove(lstFolders.SelectedItem.ToString());
 				//remove item
 				lstFolders.Items.RemoveAt(lstFolders.SelectedIndex);
@@ -482,6 +483,9 @@ namespace Dropresize {
 		private void butCancel_Click(object sender, EventArgs e) {
 			//load existing list from memory
 			lstFolders.Items.Clear();
+			foreach (FileSystemWatcher watcher in watchers.Values) {
+				watcher.Dispose();
+			}
 			watchers.Clear();
 			loadDirsFromFile(INI_FILE_PATH);
 			//hide panel

@@ -72,6 +72,14 @@ namespace Dropresize.Tests
             return path;
         }
 
+        // Draws an image elsewhere and copies it into the folder, as a user drops a file in.
+        public static string Drop(string folder, string name, int width, int height, ImageFormat format, Color color)
+        {
+            string drawn = Draw(Path.Combine(NewFolder(), name), width, height, format, color);
+            File.Copy(drawn, Path.Combine(folder, name));
+            return Path.Combine(folder, name);
+        }
+
         public static Size SizeOf(string path)
         {
             using (FileStream stream = File.OpenRead(path))
@@ -100,11 +108,24 @@ namespace Dropresize.Tests
             while (DateTime.Now < end)
             {
                 Application.DoEvents();
-                if (done())
+                if (Try(done))
                     return true;
                 Thread.Sleep(50);
             }
-            return done();
+            return Try(done);
+        }
+
+        // A file that is still being written reads as not done yet.
+        static bool Try(Func<bool> done)
+        {
+            try
+            {
+                return done();
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }
