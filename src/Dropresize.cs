@@ -369,12 +369,13 @@ namespace Dropresize {
 						if (!wasIdle) {
 							stiSystemTrayIcon.Icon = icoSysTray_a;
 							stiSystemTrayIcon.Text = tipText + LangUtil.Instance.getString("tray.text.ready");
-							//pop out all tray items here...
-							if (ResizeQueue.Instance.ToRun.Count > 0) {
-								foreach (KeyValuePair<string, string> k in ResizeQueue.Instance.ToRun) {
-									Process.Start(k.Key, k.Value);
-								}
+						}
+						//pop out all tray items here...
+						if (ResizeQueue.Instance.ToRun.Count > 0) {
+							foreach (KeyValuePair<string, string> k in ResizeQueue.Instance.ToRun) {
+								Process.Start(k.Key, k.Value);
 							}
+							ResizeQueue.Instance.ToRun.Clear();
 						}
 						wasIdle = true;
 					} else {
