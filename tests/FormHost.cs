@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -7,13 +8,20 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// One collection, run on one thread: the forms of all tests share one UI thread.
+[assembly: CollectionBehavior(CollectionBehavior.CollectionPerAssembly, MaxParallelThreads = 1)]
 
 namespace Dropresize.Tests
 {
     // Starts the real form as Program.Main does, in a new working folder, and reaches its parts by name.
     static class FormHost
     {
+        // each closed form leaves a worker of its own behind: start new ones at once
+        static FormHost()
+        {
+            ThreadPool.SetMinThreads(64, 64);
+        }
+
         public static string NewFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), "dropresize-" + Guid.NewGuid().ToString("N"));
@@ -29,6 +37,8 @@ namespace Dropresize.Tests
             Dropresize form = new Dropresize();
             form.Show();
             Pump(500);
+            // the tray worker allows Configure once it runs
+            Assert.True(WaitFor(() => Get<bool>(form, "configureAllowed")), "the tray worker did not start");
             return form;
         }
 
@@ -37,6 +47,10 @@ namespace Dropresize.Tests
             Dropresize.windowHidden = true;
             form.Close();
             form.Dispose();
+            // the form's tray worker runs until it meets a NullReferenceException, which it takes as its end
+            ResizeQueue.Instance.ToRun = null;
+            Pump(600);
+            ResizeQueue.Instance.ToRun = new Dictionary<string, string>();
         }
 
         public static ResizeSettings Folder(string watchPath, int width)
@@ -72,19 +86,30 @@ namespace Dropresize.Tests
             return path;
         }
 
-        // Draws an image elsewhere and copies it into the folder, as a user drops a file in.
+        // Draws an image elsewhere and moves it into the folder whole, as another program drops a file in.
         public static string Drop(string folder, string name, int width, int height, ImageFormat format, Color color)
         {
             string drawn = Draw(Path.Combine(NewFolder(), name), width, height, format, color);
-            File.Copy(drawn, Path.Combine(folder, name));
+            File.Move(drawn, Path.Combine(folder, name));
             return Path.Combine(folder, name);
         }
 
         public static Size SizeOf(string path)
         {
+            return Read(path, image => image.Size);
+        }
+
+        // Reads the image only while the queue is idle, so never while it is half written.
+        public static bool WaitForWidth(string path, int width)
+        {
+            return WaitFor(() => ResizeQueue.Instance.ItemsInProcess == 0 && SizeOf(path).Width == width);
+        }
+
+        public static T Read<T>(string path, Func<Bitmap, T> read)
+        {
             using (FileStream stream = File.OpenRead(path))
-            using (Image image = Image.FromStream(stream))
-                return image.Size;
+            using (Bitmap image = new Bitmap(stream))
+                return read(image);
         }
 
         public static T Get<T>(Form form, string name)

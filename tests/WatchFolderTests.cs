@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -48,7 +49,7 @@ namespace Dropresize.Tests
 
                 string ignored = FormHost.Drop(removed, "a.jpg", 640, 480, ImageFormat.Jpeg, Color.Blue);
                 string resized = FormHost.Drop(kept, "b.jpg", 640, 480, ImageFormat.Jpeg, Color.Blue);
-                Assert.True(FormHost.WaitFor(() => FormHost.SizeOf(resized).Width == 200));
+                Assert.True(FormHost.WaitForWidth(resized, 200));
                 FormHost.Pump(1000);
                 Assert.Equal(new Size(640, 480), FormHost.SizeOf(ignored));
             }
@@ -74,10 +75,64 @@ namespace Dropresize.Tests
                 Assert.False(form.Visible);
 
                 string image = FormHost.Drop(watch, "a.jpg", 640, 480, ImageFormat.Jpeg, Color.Blue);
-                Assert.True(FormHost.WaitFor(() => FormHost.SizeOf(image).Width == 200));
+                Assert.True(FormHost.WaitForWidth(image, 200));
                 FormHost.Pump(2000);
                 Assert.True(FormHost.WaitFor(() => ResizeQueue.Instance.ItemsInProcess == 0));
                 Assert.Equal(new Size(640, 480), FormHost.SizeOf(Path.Combine(backup, "a.jpg")));
+            }
+            finally
+            {
+                FormHost.Stop(form);
+            }
+        }
+
+        [Fact]
+        public void ImagesDroppedInAHiddenWatchFolderAreResizedInTheirOwnFormat()
+        {
+            string work = FormHost.NewFolder(), watch = FormHost.NewFolder();
+            ResizeSettings folder = FormHost.Folder(watch, 100);
+            folder.Greyscale = true;
+            FormHost.SaveFolders(work, folder);
+            Dropresize form = FormHost.Start(work);
+            try
+            {
+                Assert.False(form.Visible);
+                ImageFormat[] formats = { ImageFormat.Jpeg, ImageFormat.Png, ImageFormat.Bmp, ImageFormat.Tiff };
+                string[] names = { "a.jpg", "b.png", "c.bmp", "d.tif" };
+                for (int i = 0; i < names.Length; i++)
+                    FormHost.Drop(watch, names[i], 400, 200, formats[i], Color.Red);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    string image = Path.Combine(watch, names[i]);
+                    Assert.True(FormHost.WaitForWidth(image, 100), names[i]);
+                    Assert.Equal(new Size(100, 50), FormHost.SizeOf(image));
+                    Assert.True(FormHost.Read(image, bitmap => bitmap.RawFormat.Equals(formats[i])), names[i]);
+                    Color pixel = FormHost.Read(image, bitmap => bitmap.GetPixel(50, 25));
+                    Assert.True(Math.Abs(pixel.R - pixel.G) < 10 && Math.Abs(pixel.G - pixel.B) < 10, names[i] + " " + pixel);
+                }
+            }
+            finally
+            {
+                FormHost.Stop(form);
+            }
+        }
+
+        [Fact]
+        public void FolderDroppedWithSubfoldersIncludedIsResizedWhole()
+        {
+            string work = FormHost.NewFolder(), watch = FormHost.NewFolder(), set = FormHost.NewFolder();
+            Directory.CreateDirectory(Path.Combine(set, "inner"));
+            FormHost.Draw(Path.Combine(set, "a.jpg"), 400, 200, ImageFormat.Jpeg, Color.Blue);
+            FormHost.Draw(Path.Combine(set, "inner", "b.png"), 400, 200, ImageFormat.Png, Color.Blue);
+            ResizeSettings folder = FormHost.Folder(watch, 100);
+            folder.IncludeSubdirs = true;
+            FormHost.SaveFolders(work, folder);
+            Dropresize form = FormHost.Start(work);
+            try
+            {
+                Directory.Move(set, Path.Combine(watch, "set"));
+                Assert.True(FormHost.WaitForWidth(Path.Combine(watch, "set", "a.jpg"), 100));
+                Assert.True(FormHost.WaitForWidth(Path.Combine(watch, "set", "inner", "b.png"), 100));
             }
             finally
             {
