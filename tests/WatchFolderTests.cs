@@ -9,15 +9,21 @@ namespace Dropresize.Tests
 {
     public class WatchFolderTests
     {
-        [Fact]
-        public void AddRefusesSameOrInnerWatchFolderAndBackupSubfolder()
+        static Dropresize StartWithBackup(string watch, int width, string backup)
         {
-            string work = FormHost.NewFolder(), watch = FormHost.NewFolder(), backup = FormHost.NewFolder();
-            ResizeSettings folder = FormHost.Folder(watch, 800);
+            string work = FormHost.NewFolder();
+            ResizeSettings folder = FormHost.Folder(watch, width);
             folder.UsingBackup = true;
             folder.BackupPath = backup;
             FormHost.SaveFolders(work, folder);
-            Dropresize form = FormHost.Start(work);
+            return FormHost.Start(work);
+        }
+
+        [Fact]
+        public void AddRefusesSameOrInnerWatchFolderAndBackupSubfolder()
+        {
+            string watch = FormHost.NewFolder(), backup = FormHost.NewFolder();
+            Dropresize form = StartWithBackup(watch, 800, backup);
             try
             {
                 string inner = Path.Combine(watch, "inner"), sibling = watch + "-sibling";
@@ -62,12 +68,8 @@ namespace Dropresize.Tests
         [Fact]
         public void CancelKeepsOneWatcherSoTheBackupHoldsTheOriginal()
         {
-            string work = FormHost.NewFolder(), watch = FormHost.NewFolder(), backup = FormHost.NewFolder();
-            ResizeSettings folder = FormHost.Folder(watch, 200);
-            folder.UsingBackup = true;
-            folder.BackupPath = backup;
-            FormHost.SaveFolders(work, folder);
-            Dropresize form = FormHost.Start(work);
+            string watch = FormHost.NewFolder(), backup = FormHost.NewFolder();
+            Dropresize form = StartWithBackup(watch, 200, backup);
             try
             {
                 FormHost.Call(form, "showOptions");
