@@ -989,12 +989,14 @@ namespace Dropresize {
 			}
 			if (updateMsg.Length > 0) {
 				UpdateUtil.Instance.HasLaterVersion = true;
+				this.Invoke(new MethodInvoker(delegate {
 				this.stiSystemTrayIcon.ShowBalloonTip(20000,
 				                                      LangUtil.Instance.getString("update.new.header") +
 				                                      UpdateUtil.Instance.LatestVersionString,
 				                                      updateMsg +
 				                                      LangUtil.Instance.getString("update.new.footer"),
 				                                      ToolTipIcon.Info);
+				}));
 			}
 		}
 		
