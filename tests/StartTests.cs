@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -22,6 +23,40 @@ namespace Dropresize.Tests
             }
             finally
             {
+                FormHost.Stop(form);
+            }
+        }
+
+        [Fact]
+        public void AboutShowsNameAndVersionUntilOK()
+        {
+            Dropresize form = FormHost.Start(FormHost.NewFolder());
+            string shown = null;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open is About)
+                    {
+                        timer.Stop();
+                        shown = FormHost.Get<Label>(open, "lblProduct").Text;
+                        FormHost.Get<Button>(open, "butOK").PerformClick();
+                        return;
+                    }
+                }
+            };
+            try
+            {
+                timer.Start();
+                FormHost.Call(form, "lnkAbout_LinkClicked", null, null);
+                // Application.ProductName and ProductVersion of the program's assembly, not of the test host
+                Assembly program = typeof(About).Assembly;
+                Assert.Equal(program.GetCustomAttribute<AssemblyProductAttribute>().Product + " " + program.GetName().Version, shown);
+            }
+            finally
+            {
+                timer.Dispose();
                 FormHost.Stop(form);
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -138,6 +139,31 @@ namespace Dropresize.Tests
             }
             finally
             {
+                FormHost.Stop(form);
+            }
+        }
+
+        [Fact]
+        public void OpenFolderStartsExplorerWithTheSelectedFolder()
+        {
+            string work = FormHost.NewFolder(), watch = FormHost.NewFolder(), bin = FormHost.NewFolder();
+            string explorer = Path.Combine(bin, "explorer.exe"), opened = Path.Combine(bin, "opened.txt");
+            File.WriteAllText(explorer, "#!/bin/sh\necho \"$*\" > '" + opened + "'\n");
+            Process.Start("chmod", "+x " + explorer).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+            FormHost.SaveFolders(work, FormHost.Folder(watch, 100));
+            Dropresize form = FormHost.Start(work);
+            try
+            {
+                FormHost.Call(form, "showOptions");
+                FormHost.Get<ListBox>(form, "lstFolders").SelectedIndex = 0;
+                FormHost.Get<Button>(form, "butOpenFolder").PerformClick();
+                Assert.True(FormHost.WaitFor(() => File.ReadAllText(opened).Trim() == watch));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
                 FormHost.Stop(form);
             }
         }
