@@ -21,6 +21,7 @@ namespace Dropresize {
 		private bool isMovingItem = false;
 		private bool configureAllowed = false;
 		private bool hasNewUpdate = false;
+		private ResizeSettings selectedOptions = null;
 		
 		private Dictionary<string, FileSystemWatcher> watchers = new Dictionary<String, FileSystemWatcher>();
 		
@@ -136,14 +137,19 @@ namespace Dropresize {
 		
 		private void lstFolders_SelectedIndexChanged(object sender, EventArgs e) {
 			if (!isMovingItem) {
+				//keep the options of the folder selected before
+				if (selectedOptions != null) {
+					saveDirOptions(selectedOptions);
+				}
 				//enable options option
 				//load dir options
 				if (lstFolders.SelectedIndex < 0) {
 					this.grpOptions.Enabled = false;
 				} else {
 					this.grpOptions.Enabled = true;
+					loadDirOptions();
 				}
-				loadDirOptions();
+				selectedOptions = (ResizeSettings) lstFolders.SelectedItem;
 			}
 			//toggle buttons depending on items in list
 			if (lstFolders.Items.Count == 0) {
@@ -594,7 +600,7 @@ namespace Dropresize {
 			//create system watcher
 			FileSystemWatcher watcher = new FileSystemWatcher(watchPath);
 			watcher.EnableRaisingEvents = true;
-			watcher.IncludeSubdirectories = chkIncludeSubdirs.Checked; //this would work, linux not tested
+			watcher.IncludeSubdirectories = getResizeSettings(watchPath).IncludeSubdirs; //this would work, linux not tested
 			watcher.Created += new FileSystemEventHandler(file_Created);
 			watchers.Add(watchPath, watcher);
 		}
@@ -683,7 +689,10 @@ namespace Dropresize {
 				while (tag.Equals("folder")) {
 					//check if folder exits (folders can be removed)
 					if (!Directory.Exists(reader.GetAttribute("WatchPath"))) {
-						break;
+						reader.Read();
+						reader.Read();
+						tag = reader.Name;
+						continue;
 					}
 					//start storing items to list
 					ResizeSettings o = new ResizeSettings();
@@ -710,6 +719,7 @@ namespace Dropresize {
 					//next iteration
 					reader.Read();
 					reader.Read();
+					tag = reader.Name;
 				}
 				reader.Close();
 			}
@@ -845,8 +855,10 @@ namespace Dropresize {
 			}
 			//this is a bit costly....... but hey, we need this..
 			//to check if file can be accessed
+			//give up after a minute, as a read-only or held file never opens
 			bool isLocked = true;
-			while (isLocked && ext.Length > 0) {
+			int attempts = 120;
+			while (isLocked && ext.Length > 0 && attempts > 0) {
 				try {
 					Stream f = new FileStream(path, FileMode.Open);
 					using (f) {
@@ -855,6 +867,7 @@ namespace Dropresize {
 					requirement++;
 				} catch {
 					Thread.Sleep(500);
+					attempts--;
 				}
 			}
 			return requirement == 2;

@@ -81,8 +81,8 @@ namespace Dropresize
                 {
                     threadCount++;
                     s.WaitOne();
-                    resizer.resize(ticket.FilePath, ticket.ResizeSettings);
-                    if (ticket.ResizeSettings.RunExe
+                    bool resized = resizer.resize(ticket.FilePath, ticket.ResizeSettings);
+                    if (resized && ticket.ResizeSettings.RunExe
                         && !ToRun.ContainsKey(ticket.ResizeSettings.ExePath))
                     {
                         ToRun.Add(ticket.ResizeSettings.ExePath, ticket.ResizeSettings.ExeParams);

@@ -137,7 +137,7 @@ namespace Dropresize
 
         public override bool Equals(object obj)
         {
-            return this.WatchPath.Equals(obj);
+            return this.WatchPath.Equals(obj is ResizeSettings ? obj.ToString() : obj);
         }
 
         public override int GetHashCode()

@@ -15,7 +15,7 @@ namespace Dropresize.Tests
             settings.ResizeType = resizeType;
             settings.AllowBlowUp = enlarge;
             settings.Resize = changeSize;
-            new Resizer().resize(image, settings);
+            Assert.True(new Resizer().resize(image, settings));
             return FormHost.SizeOf(image);
         }
 
@@ -41,6 +41,15 @@ namespace Dropresize.Tests
         {
             Assert.Equal(new Size(50, 60), Resize(400, 300, 3, 50, 60, false));
             Assert.Equal(new Size(400, 300), Resize(400, 300, 3, 50, 60, false, false));
+        }
+
+        [Fact]
+        public void AFileThatIsNoImageIsReportedAndLeftAsItWas()
+        {
+            string broken = Path.Combine(FormHost.NewFolder(), "broken.jpg");
+            File.WriteAllText(broken, "no image");
+            Assert.False(new Resizer().resize(broken, FormHost.Folder(Path.GetDirectoryName(broken), 100)));
+            Assert.Equal("no image", File.ReadAllText(broken));
         }
     }
 }

@@ -49,6 +49,9 @@ namespace Dropresize.Tests
                 FormHost.Get<Button>(form, "butMoveDown").PerformClick();
                 FormHost.Get<ListBox>(form, "lstFolders").SelectedIndex = 2;
                 FormHost.Get<Button>(form, "butMoveUp").PerformClick();
+                // an edit is kept when another folder is selected before OK
+                FormHost.Get<NumericUpDown>(form, "numWidth").Value = 222;
+                FormHost.Get<ListBox>(form, "lstFolders").SelectedIndex = 0;
                 FormHost.Get<Button>(form, "butOK").PerformClick();
                 Assert.False(form.Visible);
             }
@@ -57,12 +60,16 @@ namespace Dropresize.Tests
                 FormHost.Stop(form);
             }
 
+            // a saved folder gone from the disk is left out, and the ones after it are kept
+            Directory.Delete(b);
             form = Configure(work);
             try
             {
                 ListBox list = FormHost.Get<ListBox>(form, "lstFolders");
-                Assert.Equal(new[] { b, c, a }, list.Items.Cast<ResizeSettings>().Select(folder => folder.WatchPath));
-                list.SelectedIndex = 2;
+                Assert.Equal(new[] { c, a }, list.Items.Cast<ResizeSettings>().Select(folder => folder.WatchPath));
+                Assert.Equal(0, list.Items.IndexOf(FormHost.Folder(c, 800)));
+                Assert.Equal(222, ((ResizeSettings)list.Items[0]).SizeWidth);
+                list.SelectedIndex = 1;
                 Assert.Equal(3, FormHost.Get<ComboBox>(form, "cmbResizeType").SelectedIndex);
                 Assert.Equal(321, FormHost.Get<NumericUpDown>(form, "numWidth").Value);
                 Assert.Equal(123, FormHost.Get<NumericUpDown>(form, "numHeight").Value);

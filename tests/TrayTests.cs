@@ -21,6 +21,14 @@ namespace Dropresize.Tests
             Dropresize form = FormHost.Start(work);
             try
             {
+                // a file that is no image is not resized, so the program does not run for it
+                string broken = Path.Combine(FormHost.NewFolder(), "broken.jpg");
+                File.WriteAllText(broken, "no image");
+                File.Move(broken, Path.Combine(running, "broken.jpg"));
+                FormHost.Pump(1500);
+                Assert.True(FormHost.WaitFor(() => ResizeQueue.Instance.ItemsInProcess == 0));
+                FormHost.Pump(1000);
+                Assert.False(File.Exists(log));
                 FormHost.Drop(running, "a.jpg", 64, 48, ImageFormat.Jpeg, Color.Blue);
                 Assert.True(FormHost.WaitFor(() => File.Exists(log)));
                 string other = FormHost.Drop(plain, "b.jpg", 64, 48, ImageFormat.Jpeg, Color.Blue);

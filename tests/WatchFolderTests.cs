@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -59,6 +60,10 @@ namespace Dropresize.Tests
                 Assert.True(FormHost.WaitForWidth(resized, 200));
                 FormHost.Pump(1000);
                 Assert.Equal(new Size(640, 480), FormHost.SizeOf(ignored));
+
+                // no folder selected: there are no options to show
+                FormHost.Call(form, "showOptions");
+                FormHost.Get<ListBox>(form, "lstFolders").SelectedIndex = -1;
             }
             finally
             {
@@ -124,22 +129,44 @@ namespace Dropresize.Tests
         public void FolderDroppedWithSubfoldersIncludedIsResizedWhole()
         {
             string work = FormHost.NewFolder(), watch = FormHost.NewFolder(), set = FormHost.NewFolder();
+            string flat = FormHost.NewFolder(), other = FormHost.NewFolder();
             Directory.CreateDirectory(Path.Combine(set, "inner"));
             FormHost.Draw(Path.Combine(set, "a.jpg"), 400, 200, ImageFormat.Jpeg, Color.Blue);
             FormHost.Draw(Path.Combine(set, "inner", "b.png"), 400, 200, ImageFormat.Png, Color.Blue);
+            FormHost.Draw(Path.Combine(other, "c.jpg"), 400, 200, ImageFormat.Jpeg, Color.Blue);
             ResizeSettings folder = FormHost.Folder(watch, 100);
             folder.IncludeSubdirs = true;
-            FormHost.SaveFolders(work, folder);
+            FormHost.SaveFolders(work, folder, FormHost.Folder(flat, 100));
             Dropresize form = FormHost.Start(work);
             try
             {
                 Directory.Move(set, Path.Combine(watch, "set"));
+                Directory.Move(other, Path.Combine(flat, "other"));
                 Assert.True(FormHost.WaitForWidth(Path.Combine(watch, "set", "a.jpg"), 100));
                 Assert.True(FormHost.WaitForWidth(Path.Combine(watch, "set", "inner", "b.png"), 100));
+                // the second folder keeps its own setting: subfolders left out
+                FormHost.Pump(1000);
+                Assert.Equal(400, FormHost.SizeOf(Path.Combine(flat, "other", "c.jpg")).Width);
             }
             finally
             {
                 FormHost.Stop(form);
+            }
+        }
+
+        [Fact]
+        public void AFileThatNeverOpensIsGivenUp()
+        {
+            string image = FormHost.Draw(Path.Combine(FormHost.NewFolder(), "held.jpg"), 40, 30, ImageFormat.Jpeg, Color.Blue);
+            using (new FileStream(image, FileMode.Open, FileAccess.Read, FileShare.None))
+            using (Dropresize form = new Dropresize())
+            {
+                bool valid = true;
+                Thread check = new Thread(() => valid = (bool)FormHost.Call(form, "isValidFile", image));
+                check.IsBackground = true;
+                check.Start();
+                Assert.True(check.Join(90000));
+                Assert.False(valid);
             }
         }
 

@@ -34,7 +34,8 @@ namespace Dropresize
 		/// </summary>
 		/// <param name="imagePath">Path of image to resize</param>
 		/// <param name="resizeInfo">Resizing settings object</param>
-		public void resize(string imagePath, ResizeSettings resizeInfo)
+		/// <returns>false when the image could not be resized</returns>
+		public bool resize(string imagePath, ResizeSettings resizeInfo)
 		{
 			try
 			{
@@ -211,8 +212,12 @@ namespace Dropresize
 				}
 
 				finalImage.Dispose();
+				return true;
 			}
-			catch{}
+			catch
+			{
+				return false;
+			}
 		}
 
 		/// <summary>
@@ -341,6 +346,8 @@ namespace Dropresize
 					attempts--;
 				}
 			}
+			if(keepGoing)
+				throw new IOException("Cannot save " + currImagePath);
 		}
 
 		private void savePNG(ref Image image)
@@ -362,6 +369,8 @@ namespace Dropresize
 					attempts--;
 				}
 			}
+			if(keepGoing)
+				throw new IOException("Cannot save " + currImagePath);
 		}
 
 		private void saveTIFF(ref Image image)
@@ -385,6 +394,8 @@ namespace Dropresize
 					attempts--;
 				}
 			}
+			if(keepGoing)
+				throw new IOException("Cannot save " + currImagePath);
 		}
 
 		private void saveBMP(ref Image image)
@@ -406,6 +417,8 @@ namespace Dropresize
 					attempts--;
 				}
 			}
+			if(keepGoing)
+				throw new IOException("Cannot save " + currImagePath);
 		}
 
 		private void saveGIF(ref Image image)
