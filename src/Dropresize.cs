@@ -316,7 +316,7 @@ namespace Dropresize {
 				numWidth.Enabled = false;
 				numHeight.Enabled = true;
 			} else if (cmbResizeType.SelectedIndex == 3) {
-				//resize by want by height
+				//resize by width by height
 				numWidth.Enabled = true;
 				numHeight.Enabled = true;
 			} else {
@@ -542,17 +542,17 @@ namespace Dropresize {
 			if (windowHidden && isValidFile(e.FullPath)) {
 				//if this is a file, process file
 				string fullpath = e.FullPath;
-				bool hasError = false;
+				bool isQueued = false;
 				configureAllowed = false;
-				while (!hasError) {
+				while (!isQueued) {
 					try {
 						this.Invoke(
-							new addResizeJobHandler(addresizeJob),
+							new addResizeJobHandler(addResizeJob),
 							new object[] { fullpath, (sender as FileSystemWatcher).Path });
-						hasError = true;
+						isQueued = true;
 					} catch (Exception) {
 						Thread.Sleep(250);
-						hasError = false;
+						isQueued = false;
 					}
 				}
 			} else if (windowHidden && Directory.Exists(e.FullPath) &&
@@ -563,16 +563,16 @@ namespace Dropresize {
 				configureAllowed = false;
 				foreach (FileInfo fi in fis) {
 					if (isValidFile(fi.FullName)) {
-						bool hasError = false;
-						while (!hasError) {
+						bool isQueued = false;
+						while (!isQueued) {
 							try {
 								this.Invoke(
-									new addResizeJobHandler(addresizeJob),
+									new addResizeJobHandler(addResizeJob),
 									new object[] { fi.FullName, (sender as FileSystemWatcher).Path });
-								hasError = true;
+								isQueued = true;
 							} catch (Exception) {
 								Thread.Sleep(250);
-								hasError = false;
+								isQueued = false;
 							}
 						}
 					}
@@ -580,7 +580,7 @@ namespace Dropresize {
 			}
 		}
 		
-		private void addresizeJob(string path, string watchPath) {
+		private void addResizeJob(string path, string watchPath) {
 			ResizeTicket job = new ResizeTicket();
 			job.FilePath = path;
 			job.ResizeSettings = getResizeSettings(watchPath);
@@ -671,10 +671,10 @@ namespace Dropresize {
 		}
 		
 		private void populateResizeMethods() {
-			object[] resizeTypes = {	LangUtil.Instance.getString("resizeMethod.HighQualityBicubic"),
+			object[] resizeMethods = {	LangUtil.Instance.getString("resizeMethod.HighQualityBicubic"),
 										LangUtil.Instance.getString("resizeMethod.Bicubic"),
 										LangUtil.Instance.getString("resizeMethod.NearestNeighbor")};
-			cmbResizeMethod.Items.AddRange(resizeTypes);
+			cmbResizeMethod.Items.AddRange(resizeMethods);
 			cmbResizeMethod.SelectedIndex = 0;
 		}
 		
@@ -1057,7 +1057,7 @@ namespace Dropresize {
 			}
 		}
 
-		private void btnTestRun_Click(object sender, EventArgs e) {
+		private void butTestRun_Click(object sender, EventArgs e) {
 			Process.Start(txtRunExternalProgram.Text, txtExeParams.Text);
 		}
 		
@@ -1349,7 +1349,7 @@ namespace Dropresize {
 			this.butTestRun.TabIndex = 36;
 			this.butTestRun.Text = "Test Run";
 			this.butTestRun.UseVisualStyleBackColor = true;
-			this.butTestRun.Click += new System.EventHandler(this.btnTestRun_Click);
+			this.butTestRun.Click += new System.EventHandler(this.butTestRun_Click);
 			// 
 			// lblExeParams
 			// 

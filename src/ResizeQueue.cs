@@ -34,7 +34,7 @@ namespace Dropresize
                             instance = new ResizeQueue();
                             resizer = new Resizer();
                             resizeTickets = new ArrayList();
-                            s = new Semaphore(1, 1);
+                            semaphore = new Semaphore(1, 1);
                             toRun = new Dictionary<string, string>();
                         }
                     }
@@ -53,7 +53,7 @@ namespace Dropresize
 
         private static Resizer resizer = null;            
 
-        private static Semaphore s = null;
+        private static Semaphore semaphore = null;
 
         private static int threadCount = 0;
         public int ItemsInProcess
@@ -80,14 +80,14 @@ namespace Dropresize
                 ThreadStart ts = delegate
                 {
                     threadCount++;
-                    s.WaitOne();
+                    semaphore.WaitOne();
                     bool resized = resizer.resize(ticket.FilePath, ticket.ResizeSettings);
                     if (resized && ticket.ResizeSettings.RunExe
                         && !ToRun.ContainsKey(ticket.ResizeSettings.ExePath))
                     {
                         ToRun.Add(ticket.ResizeSettings.ExePath, ticket.ResizeSettings.ExeParams);
                     }
-                    s.Release();
+                    semaphore.Release();
                     threadCount--;
                 };
                 Thread thread = new Thread(ts);

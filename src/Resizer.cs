@@ -305,22 +305,22 @@ namespace Dropresize
 		}
 
 		/// <summary>
-		/// Retrieve the Codec for calling data
+		/// Retrieve the encoder for a MIME type
 		/// </summary>
-		/// <param name="mimeType">String specifiying which codec to attest</param>
+		/// <param name="mimeType">MIME type of the encoder to find</param>
 		/// <returns>ImageCodecInfo value</returns>
 		private ImageCodecInfo getCodecInfo(string mimeType)
 		{
-			ImageCodecInfo encoderParams = null;
+			ImageCodecInfo codecInfo = null;
 			ImageCodecInfo[] encoders = ImageCodecInfo.GetImageEncoders();
 			for (int i = 0; i < encoders.Length; i++)
 			{
 				if (encoders[i].MimeType.Equals(mimeType))
 				{
-					encoderParams = encoders[i];
+					codecInfo = encoders[i];
 				}
 			}
-			return encoderParams;
+			return codecInfo;
 		}
 
 		private void saveJPEG(ref Image image)
