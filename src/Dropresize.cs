@@ -842,7 +842,7 @@ namespace Dropresize {
 
 		private bool isValidFile(string path) {
 			int requirement = 0;
-			string ext = Path.GetExtension(path).ToUpper().Substring(0);
+			string ext = Path.GetExtension(path).ToUpper();
 			switch (ext) {
 				case ".JPG":
 				case ".JPEG":
@@ -860,8 +860,7 @@ namespace Dropresize {
 			int attempts = 120;
 			while (isLocked && ext.Length > 0 && attempts > 0) {
 				try {
-					Stream f = new FileStream(path, FileMode.Open);
-					using (f) {
+					using (new FileStream(path, FileMode.Open)) {
 					}
 					isLocked = false;
 					requirement++;
@@ -910,11 +909,11 @@ namespace Dropresize {
 		
 		private bool isInsideOrSameAsBackupFolder(string selectedPath) {
 			//check if the item to be added is in
-			foreach (Object o in lstFolders.Items) {
-				if (!(o as ResizeSettings).UsingBackup) {
+			foreach (ResizeSettings o in lstFolders.Items) {
+				if (!o.UsingBackup) {
 					continue;
 				}
-				string backupPath = (o as ResizeSettings).BackupPath;
+				string backupPath = o.BackupPath;
 				if (selectedPath.Equals(backupPath)) {
 					return true;
 				}

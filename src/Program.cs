@@ -23,8 +23,7 @@ namespace Dropresize
                 }
                 else
                 {
-                    LangUtil lu = LangUtil.Instance;
-                    MessageBox.Show(lu.getString("error.double.instance"), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(LangUtil.Instance.getString("error.double.instance"), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
         }

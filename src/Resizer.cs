@@ -64,8 +64,7 @@ namespace Dropresize
 
 				fileProperties = oldImage.PropertyItems;
 
-				Point originalDims = new Point();
-				originalDims = new Point(oldImage.Width, oldImage.Height);
+				Point originalDims = new Point(oldImage.Width, oldImage.Height);
 				Point newDims = new Point();
 
 				switch(resizeInfo.ResizeType)
@@ -327,7 +326,7 @@ namespace Dropresize
 		{
 			ImageCodecInfo enc = getCodecInfo(MIMETYPE_JPEG);
 			EncoderParameters encParams = new EncoderParameters(1);
-			encParams.Param[0] = new EncoderParameter(Encoder.Quality, (long)resizeSettings.JPEGQuality);
+			encParams.Param[0] = new EncoderParameter(Encoder.Quality, resizeSettings.JPEGQuality);
 			
 			// added in to retry saving of file in case of a delay por previous
 			// operations - fix for errors when acessing USB/FTP resources
@@ -352,8 +351,6 @@ namespace Dropresize
 
 		private void savePNG(ref Image image)
 		{
-			ImageCodecInfo enc = getCodecInfo(MIMETYPE_PNG);
-			
 			bool keepGoing = true;
 			int attempts = 20;
 			while(keepGoing && attempts > 0)
@@ -400,8 +397,6 @@ namespace Dropresize
 
 		private void saveBMP(ref Image image)
 		{
-			ImageCodecInfo enc = getCodecInfo(MIMETYPE_BITMAP);
-			
 			bool keepGoing = true;
 			int attempts = 20;
 			while(keepGoing && attempts > 0)
