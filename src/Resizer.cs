@@ -374,7 +374,7 @@ namespace Dropresize
 		{
 			ImageCodecInfo enc = getCodecInfo(MIMETYPE_TIFF);
 			EncoderParameters encParams = new EncoderParameters(1);
-			encParams.Param[0] = new EncoderParameter(Encoder.Compression, (long)2);
+			encParams.Param[0] = new EncoderParameter(Encoder.Compression, (long)EncoderValue.CompressionLZW);
 			
 			bool keepGoing = true;
 			int attempts = 20;
