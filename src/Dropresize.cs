@@ -366,15 +366,19 @@ namespace Dropresize {
 				bool wasIdle = true;
 				//all threads will display this as the basic idle icon
 				string tipText = Application.ProductName + " " + Application.ProductVersion + "\n";
+				this.Invoke(new MethodInvoker(delegate {
 				stiSystemTrayIcon.Text = tipText + LangUtil.Instance.getString("tray.text.ready");
+				}));
 				while (true) {
 					if (ResizeQueue.Instance.ItemsInProcess == 0) {
 						//set the configure option to be available
 						this.configureAllowed = true;
 						//set the system tray to idle icon
 						if (!wasIdle) {
+							this.Invoke(new MethodInvoker(delegate {
 							stiSystemTrayIcon.Icon = icoSysTray_a;
 							stiSystemTrayIcon.Text = tipText + LangUtil.Instance.getString("tray.text.ready");
+							}));
 						}
 						//pop out all tray items here...
 						if (ResizeQueue.Instance.ToRun.Count > 0) {
@@ -389,8 +393,10 @@ namespace Dropresize {
 						this.configureAllowed = false;
 						//set the system tray to busy icon
 						if (wasIdle) {
+							this.Invoke(new MethodInvoker(delegate {
 							stiSystemTrayIcon.Icon = icoSysTray_b;
 							stiSystemTrayIcon.Text = tipText + LangUtil.Instance.getString("tray.text.busy");
+							}));
 						}
 						wasIdle = false;
 					}
