@@ -179,7 +179,9 @@ namespace Dropresize {
 		}
 		
 		private void lstFolders_DoubleClick(object sender, EventArgs e) {
-			Process.Start("explorer.exe", lstFolders.SelectedItem.ToString());
+			if (lstFolders.SelectedItem != null) {
+				Process.Start("explorer.exe", lstFolders.SelectedItem.ToString());
+			}
 		}
 
 		private void butAdd_Click(object sender, EventArgs e) {
@@ -732,35 +734,36 @@ namespace Dropresize {
 		}
 		
 		private void saveDirsToFile(string path) {
-			XmlTextWriter writer = new XmlTextWriter(path, System.Text.Encoding.UTF8);
-			writer.Formatting = Formatting.Indented;
-			writer.WriteStartDocument();
-			writer.WriteStartElement("folders");
-			foreach (ResizeSettings o in lstFolders.Items) {
-				writer.WriteStartElement("folder");
-				writer.WriteAttributeString("WatchPath", o.WatchPath);
-				writer.WriteAttributeString("Resize", o.Resize.ToString());
-				writer.WriteAttributeString("AllowBlowUp", o.AllowBlowUp.ToString());
-				writer.WriteAttributeString("Width", o.SizeWidth.ToString());
-				writer.WriteAttributeString("Height", o.SizeHeight.ToString());
-				writer.WriteAttributeString("ResizeType", o.ResizeType.ToString());
-				writer.WriteAttributeString("ResizeMethod", o.ResizeMethod.ToString());
-				writer.WriteAttributeString("Prefix", o.Prefix);
-				writer.WriteAttributeString("Suffix", o.Suffix);
-				writer.WriteAttributeString("GreyScale", o.Greyscale.ToString());
-				writer.WriteAttributeString("IncludeSubDirs", o.IncludeSubdirs.ToString());
-				writer.WriteAttributeString("UseBackup", o.UsingBackup.ToString());
-				writer.WriteAttributeString("BackupPath", o.BackupPath);
-				writer.WriteAttributeString("RunExe", o.RunExe.ToString());
-				writer.WriteAttributeString("ExePath", o.ExePath);
-				writer.WriteAttributeString("ExeParams", o.ExeParams);
-				writer.WriteAttributeString("Quality", o.JPEGQuality.ToString());
-				writer.WriteAttributeString("IncludeExif", o.IncludeExif.ToString());
+			using (XmlTextWriter writer = new XmlTextWriter(path, System.Text.Encoding.UTF8)) {
+				writer.Formatting = Formatting.Indented;
+				writer.WriteStartDocument();
+				writer.WriteStartElement("folders");
+				foreach (ResizeSettings o in lstFolders.Items) {
+					writer.WriteStartElement("folder");
+					writer.WriteAttributeString("WatchPath", o.WatchPath);
+					writer.WriteAttributeString("Resize", o.Resize.ToString());
+					writer.WriteAttributeString("AllowBlowUp", o.AllowBlowUp.ToString());
+					writer.WriteAttributeString("Width", o.SizeWidth.ToString());
+					writer.WriteAttributeString("Height", o.SizeHeight.ToString());
+					writer.WriteAttributeString("ResizeType", o.ResizeType.ToString());
+					writer.WriteAttributeString("ResizeMethod", o.ResizeMethod.ToString());
+					writer.WriteAttributeString("Prefix", o.Prefix);
+					writer.WriteAttributeString("Suffix", o.Suffix);
+					writer.WriteAttributeString("GreyScale", o.Greyscale.ToString());
+					writer.WriteAttributeString("IncludeSubDirs", o.IncludeSubdirs.ToString());
+					writer.WriteAttributeString("UseBackup", o.UsingBackup.ToString());
+					writer.WriteAttributeString("BackupPath", o.BackupPath);
+					writer.WriteAttributeString("RunExe", o.RunExe.ToString());
+					writer.WriteAttributeString("ExePath", o.ExePath);
+					writer.WriteAttributeString("ExeParams", o.ExeParams);
+					writer.WriteAttributeString("Quality", o.JPEGQuality.ToString());
+					writer.WriteAttributeString("IncludeExif", o.IncludeExif.ToString());
+					writer.WriteEndElement();
+				}
 				writer.WriteEndElement();
+				writer.WriteEndDocument();
+				writer.Close();
 			}
-			writer.WriteEndElement();
-			writer.WriteEndDocument();
-			writer.Close();
 		}
 
 		private void loadDirOptions() {

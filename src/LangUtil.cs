@@ -180,7 +180,7 @@ namespace Dropresize
                     string k = nav2.Value;
                     nav2.MoveToNextAttribute();
                     string v = nav2.Value;
-                    items.Add(k, v);
+                    items[k] = v;
                 }
             }
             catch (Exception e)
@@ -191,24 +191,26 @@ namespace Dropresize
 
         public void saveDefaultToFile(string path)
         {
-            XmlTextWriter writer = new XmlTextWriter(path, System.Text.Encoding.UTF8);
-            writer.Formatting = Formatting.Indented;
-            writer.WriteStartDocument();
-            writer.WriteStartElement("resources");
-            writer.WriteStartElement("language");
-            writer.WriteAttributeString("langKey", "en-US");
-            writer.WriteAttributeString("langDisplay", "English");
-            foreach (KeyValuePair<string, string> v in items)
+            using (XmlTextWriter writer = new XmlTextWriter(path, System.Text.Encoding.UTF8))
             {
-                writer.WriteStartElement("resource");
-                writer.WriteAttributeString("key", v.Key);
-                writer.WriteAttributeString("value", v.Value);
+                writer.Formatting = Formatting.Indented;
+                writer.WriteStartDocument();
+                writer.WriteStartElement("resources");
+                writer.WriteStartElement("language");
+                writer.WriteAttributeString("langKey", "en-US");
+                writer.WriteAttributeString("langDisplay", "English");
+                foreach (KeyValuePair<string, string> v in items)
+                {
+                    writer.WriteStartElement("resource");
+                    writer.WriteAttributeString("key", v.Key);
+                    writer.WriteAttributeString("value", v.Value);
+                    writer.WriteEndElement();
+                }
                 writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndDocument();
+                writer.Close();
             }
-            writer.WriteEndElement();
-            writer.WriteEndElement();
-            writer.WriteEndDocument();
-            writer.Close();
         }
 
         public string getString(string key)

@@ -31,11 +31,11 @@ namespace Dropresize
                     {
                         if (instance == null)
                         {
-                            instance = new ResizeQueue();
                             resizer = new Resizer();
                             resizeTickets = new ArrayList();
                             semaphore = new Semaphore(1, 1);
                             toRun = new Dictionary<string, string>();
+                            instance = new ResizeQueue();
                         }
                     }
                 }
@@ -79,7 +79,7 @@ namespace Dropresize
             {
                 ThreadStart ts = delegate
                 {
-                    threadCount++;
+                    Interlocked.Increment(ref threadCount);
                     semaphore.WaitOne();
                     bool resized = resizer.resize(ticket.FilePath, ticket.ResizeSettings);
                     if (resized && ticket.ResizeSettings.RunExe
@@ -88,7 +88,7 @@ namespace Dropresize
                         ToRun.Add(ticket.ResizeSettings.ExePath, ticket.ResizeSettings.ExeParams);
                     }
                     semaphore.Release();
-                    threadCount--;
+                    Interlocked.Decrement(ref threadCount);
                 };
                 Thread thread = new Thread(ts);
                 thread.Start();

@@ -37,6 +37,9 @@ namespace Dropresize
 		/// <returns>false when the image could not be resized</returns>
 		public bool resize(string imagePath, ResizeSettings resizeInfo)
 		{
+			Image oldImage = null;
+			Bitmap newImage = null;
+			Graphics newGFX = null;
 			try
 			{
 				resizeSettings = resizeInfo;
@@ -46,7 +49,7 @@ namespace Dropresize
 				if(resizeInfo.UsingBackup)
 					File.Copy(imagePath, resizeInfo.BackupPath + Path.DirectorySeparatorChar + Path.GetFileName(imagePath), true);
 
-				Image oldImage = Image.FromFile(imagePath);
+				oldImage = Image.FromFile(imagePath);
 				ImageType oldImageType = ImageType.NONE;
 
 				#region Determine type of original image
@@ -121,8 +124,8 @@ namespace Dropresize
 						outputFormat = System.Drawing.Imaging.PixelFormat.Format24bppRgb;
 						break;
 				}
-				Bitmap newImage = new Bitmap(newDims.X, newDims.Y, outputFormat);
-				Graphics newGFX = Graphics.FromImage(newImage);
+				newImage = new Bitmap(newDims.X, newDims.Y, outputFormat);
+				newGFX = Graphics.FromImage(newImage);
 
 				#region InterpolationMode
 				switch(resizeInfo.ResizeMethod)
@@ -216,6 +219,15 @@ namespace Dropresize
 			catch
 			{
 				return false;
+			}
+			finally
+			{
+				if(newGFX != null)
+					newGFX.Dispose();
+				if(newImage != null)
+					newImage.Dispose();
+				if(oldImage != null)
+					oldImage.Dispose();
 			}
 		}
 

@@ -46,10 +46,12 @@ namespace Dropresize
             {
                 Uri url = new Uri("http://updates.example/Dropresize/Dropresize.ver");
                 WebRequest webRequest = WebRequest.Create(url);
-                WebResponse webResponse = webRequest.GetResponse();
-                Stream stream = webResponse.GetResponseStream();
-                StreamReader reader = new StreamReader(stream);
-                LatestVersionString = resp = reader.ReadToEnd();
+                using (WebResponse webResponse = webRequest.GetResponse())
+                {
+                    Stream stream = webResponse.GetResponseStream();
+                    StreamReader reader = new StreamReader(stream);
+                    LatestVersionString = resp = reader.ReadToEnd();
+                }
                 string[] segs = resp.Split('.');
                 LatestMilestone = int.Parse(segs[0]);
                 LatestDesign = int.Parse(segs[1]);

@@ -16,6 +16,9 @@ namespace Dropresize.Tests
             XmlDocument doc = new XmlDocument();
             doc.Load(lang);
             ((XmlElement)doc.SelectSingleNode("//resource[@key='butAdd']")).SetAttribute("value", "Ajouter");
+            // a key given twice: the texts after it still load
+            XmlNode add = doc.SelectSingleNode("//resource[@key='butAdd']");
+            add.ParentNode.InsertAfter(add.Clone(), add);
             XmlNode removed = doc.SelectSingleNode("//resource[@key='butRemove']");
             removed.ParentNode.RemoveChild(removed);
             doc.Save(lang);

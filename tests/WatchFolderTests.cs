@@ -187,6 +187,9 @@ namespace Dropresize.Tests
                 FormHost.Get<ListBox>(form, "lstFolders").SelectedIndex = 0;
                 FormHost.Get<Button>(form, "butOpenFolder").PerformClick();
                 Assert.True(FormHost.WaitFor(() => File.ReadAllText(opened).Trim() == watch));
+                // a double-click with no folder selected opens nothing
+                FormHost.Get<ListBox>(form, "lstFolders").SelectedIndex = -1;
+                FormHost.Call(form, "lstFolders_DoubleClick", form, EventArgs.Empty);
             }
             finally
             {
