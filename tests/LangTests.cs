@@ -15,9 +15,9 @@ namespace Dropresize.Tests
             LangUtil.Instance.saveDefaultToFile(lang);
             XmlDocument doc = new XmlDocument();
             doc.Load(lang);
-            ((XmlElement)doc.SelectSingleNode("//resource[@key='butAdd']")).SetAttribute("value", "Ajouter");
+            XmlElement add = (XmlElement)doc.SelectSingleNode("//resource[@key='butAdd']");
+            add.SetAttribute("value", "Ajouter");
             // a key given twice: the texts after it still load
-            XmlNode add = doc.SelectSingleNode("//resource[@key='butAdd']");
             add.ParentNode.InsertAfter(add.Clone(), add);
             XmlNode removed = doc.SelectSingleNode("//resource[@key='butRemove']");
             removed.ParentNode.RemoveChild(removed);
